@@ -14,6 +14,9 @@ public class SpawnerHelper: MonoBehaviour{
 		if(dropindex != -1){
 			spawner.items [dropindex].count--;
 			Destroy (gameObject);
+			// A pick-up can be the last goal of the task.
+			if (spawner.killcount <= 0 && spawner.CheckDropFinished ())
+				spawner.TaskFinished ();
 		}
 	}
 }

@@ -52,7 +52,7 @@ public class YokePad : MonoBehaviour, IDragHandler, IEndDragHandler
 		x /= max;
 		y /= max; 
 		CrossInput.SetAxis("Horizontal",x);
-        CrossInput.SetAxis("Pitch", y);
+        CrossInput.SetAxis("Vertical", y);
         tmp = transform.localEulerAngles;
         // Tilts the pad up to 10 degrees, against the horizontal input.
         tmp.z = x * -10f;
