@@ -67,19 +67,19 @@ namespace UnityEngine
 			coroutines.RemoveAll (c => c.owner == b);
 		}
 
-		static IEnumerable<GameObject> Live (GameObject g)
+		static IEnumerable<GameObject> ActiveTree (GameObject g)
 		{
 			yield return g;
 			foreach (Transform c in g.transform)
 				if (c.gameObject.activeSelf)
-					foreach (var x in Live (c.gameObject))
+					foreach (var x in ActiveTree (c.gameObject))
 						yield return x;
 		}
 
 		/// The whole subtree changes state first, then each object is woken or disabled in turn.
 		internal static void Activate (GameObject g, bool on)
 		{
-			foreach (var o in Live (g).ToArray ())
+			foreach (var o in ActiveTree (g).ToArray ())
 				foreach (var b in o.components.OfType<MonoBehaviour> ().ToArray ())
 					if (!on)
 						Disable (b);
@@ -92,8 +92,9 @@ namespace UnityEngine
 			if (!obj)
 				return;
 			var go = obj as GameObject;
-			var parts = go != null ? go.transform.Subtree ().ToArray () : new GameObject[0];
-			var doomed = go != null ? parts.SelectMany (p => p.components).ToArray () : new [] { (Component)obj };
+			bool whole = !ReferenceEquals (go, null);
+			var parts = whole ? go.transform.Subtree ().ToArray () : new GameObject[0];
+			var doomed = whole ? parts.SelectMany (p => p.components).ToArray () : new [] { (Component)obj };
 			foreach (var b in doomed.OfType<MonoBehaviour> ()) {
 				if (b.gameObject.activeInHierarchy)
 					Disable (b);
@@ -107,7 +108,7 @@ namespace UnityEngine
 				p.destroyed = true;
 				objects.Remove (p);
 			}
-			if (go != null)
+			if (whole)
 				go.transform.parent = null;
 			else
 				((Component)obj).gameObject.components.Remove ((Component)obj);
@@ -171,10 +172,21 @@ namespace UnityEngine
 			return Components<MonoBehaviour> (false).Where (b => b.awoken).ToArray ();
 		}
 
-		static void Each (MonoBehaviour[] behaviours, string message)
+		static bool Live (MonoBehaviour b)
 		{
-			foreach (var b in behaviours)
-				if (b.started && !b.destroyed && b.gameObject.activeInHierarchy)
+			return !b.destroyed && b.gameObject.activeInHierarchy;
+		}
+
+		/// Start runs once, before the behaviour's first message of the frame.
+		static void Each (string message)
+		{
+			foreach (var b in Behaviours ())
+				if (!b.started && Live (b)) {
+					b.started = true;
+					Send (b, "Start");
+				}
+			foreach (var b in Behaviours ())
+				if (b.started && Live (b))
 					Send (b, message);
 		}
 
@@ -193,7 +205,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// One frame in Unity's order: Start, FixedUpdate and the physics step, Update, coroutines,
+		/// One frame in Unity's order: FixedUpdate and the physics step, Update, coroutines,
 		/// OnAnimatorMove, LateUpdate, the end of the frame and the objects destroyed in it.
 		public static void Frame ()
 		{
@@ -202,20 +214,16 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += dt;
-			foreach (var b in Behaviours ())
-				if (!b.started && !b.destroyed && b.gameObject.activeInHierarchy) {
-					b.started = true;
-					Send (b, "Start");
-				}
 			if (Time.timeScale > 0) {
-				Each (Behaviours (), "FixedUpdate");
+				Each ("FixedUpdate");
 				Physics.Step (Time.deltaTime);
 			}
-			Each (Behaviours (), "Update");
+			Each ("Update");
 			Tick (false);
 			foreach (var a in Components<Animator> (false).ToArray ())
-				a.gameObject.SendMessage ("OnAnimatorMove");
-			Each (Behaviours (), "LateUpdate");
+				foreach (var b in a.gameObject.components.OfType<MonoBehaviour> ().Where (b => b.started && Live (b)).ToArray ())
+					Send (b, "OnAnimatorMove");
+			Each ("LateUpdate");
 			Tick (true);
 			var due = destroyQueue.Where (d => d.Value <= Time.time).ToArray ();
 			destroyQueue.RemoveAll (d => d.Value <= Time.time);

@@ -19,10 +19,10 @@ namespace UnityEngine
 			set {
 				var p = position;
 				var r = rotation;
-				if (_parent != null)
+				if ((object)_parent != null)
 					_parent.children.Remove (this);
 				_parent = value;
-				if (value != null)
+				if ((object)value != null)
 					value.children.Add (this);
 				position = p;
 				rotation = r;
@@ -30,7 +30,7 @@ namespace UnityEngine
 		}
 
 		public Transform root {
-			get { return _parent == null ? this : _parent.root; }
+			get { return (object)_parent == null ? this : _parent.root; }
 		}
 
 		public int childCount {
@@ -53,13 +53,13 @@ namespace UnityEngine
 		}
 
 		public Vector3 position {
-			get { return _parent == null ? localPosition : _parent.position + _parent.rotation * localPosition; }
-			set { localPosition = _parent == null ? value : Quaternion.Inverse (_parent.rotation) * (value - _parent.position); }
+			get { return (object)_parent == null ? localPosition : _parent.position + _parent.rotation * localPosition; }
+			set { localPosition = (object)_parent == null ? value : Quaternion.Inverse (_parent.rotation) * (value - _parent.position); }
 		}
 
 		public Quaternion rotation {
-			get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
-			set { localRotation = _parent == null ? value : Quaternion.Inverse (_parent.rotation) * value; }
+			get { return (object)_parent == null ? localRotation : _parent.rotation * localRotation; }
+			set { localRotation = (object)_parent == null ? value : Quaternion.Inverse (_parent.rotation) * value; }
 		}
 
 		public Vector3 eulerAngles {
