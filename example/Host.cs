@@ -46,8 +46,10 @@ public static class Host
 			Wait (Number (w [1]));
 		else if (w [0] == "press" || w [0] == "release")
 			CrossInput.SetButton (w [1], w [0] == "press");
-		else
+		else if (w [0] == "click" || w [0] == "drag" || w [0] == "drop")
 			return Touch (w);
+		else
+			return "what? " + line;
 		return "";
 	}
 

@@ -88,11 +88,8 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float pitch = 1, volume = 1, minDistance = 1, maxDistance = 500, spatialBlend;
 
-		public bool isPlaying { get; private set; }
-
 		public void Play ()
 		{
-			isPlaying = true;
 		}
 	}
 

@@ -6,8 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52 }
+	public enum HideFlags { None = 0 }
 
 	public class Object
 	{
@@ -92,10 +91,6 @@ namespace UnityEngine
 
 		public bool activeInHierarchy {
 			get { return activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
-		}
-
-		public GameObject gameObject {
-			get { return this; }
 		}
 
 		public GameObject (string name = "New Game Object")

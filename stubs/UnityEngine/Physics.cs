@@ -49,7 +49,6 @@ namespace UnityEngine
 	{
 		public float distance;
 		public Vector3 point;
-		public Collider collider;
 	}
 
 	public static class Physics
@@ -113,7 +112,7 @@ namespace UnityEngine
 				float t = Enter (origin - c.Center, dir, c.Half);
 				if (t >= 0 && t <= maxDistance && (!found || t < hitInfo.distance)) {
 					found = true;
-					hitInfo = new RaycastHit { distance = t, point = origin + dir * t, collider = c };
+					hitInfo = new RaycastHit { distance = t, point = origin + dir * t };
 				}
 			}
 			return found;
