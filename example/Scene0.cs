@@ -141,8 +141,8 @@ public static class Scene0
 		var game = Screen ("Game", null, false).gameObject;
 		var player = bat ? Bat (game, fireball) : Dragon (game, firethrow, ragdoll);
 		gm.player = player;
-		var settingsCam = player.AddComponent<CameraSettings> ();
-		settingsCam.FixedPoints = new [] {
+		var cameraSettings = player.AddComponent<CameraSettings> ();
+		cameraSettings.FixedPoints = new [] {
 			Place (Make ("FixedPoint1", player), 0, 3, -4).transform,
 			Place (Make ("FixedPoint2", player), 8, 5, 8).transform
 		};
