@@ -180,12 +180,13 @@ namespace UnityEngine
 		/// Start runs once, before the behaviour's first message of the frame.
 		static void Each (string message)
 		{
-			foreach (var b in Behaviours ())
+			var behaviours = Behaviours ();
+			foreach (var b in behaviours)
 				if (!b.started && Live (b)) {
 					b.started = true;
 					Send (b, "Start");
 				}
-			foreach (var b in Behaviours ())
+			foreach (var b in behaviours)
 				if (b.started && Live (b))
 					Send (b, message);
 		}

@@ -184,10 +184,10 @@ namespace UnityEngine
 
 		public T GetComponentInParent<T> ()
 		{
-			for (var t = transform; t != null; t = t.parent)
-				if (t.GetComponent<T> () != null)
-					return t.GetComponent<T> ();
-			return default(T);
+			var found = default(T);
+			for (var t = transform; t != null && found == null; t = t.parent)
+				found = t.GetComponent<T> ();
+			return found;
 		}
 	}
 
