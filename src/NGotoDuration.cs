@@ -68,7 +68,8 @@ public class NGotoDuration : MonoBehaviour {
 				get.gameObject.SetActive(false);
 			}
 
-			g.previous = get;
+			if(g)
+				g.previous = get;
 		}
 	}
 }

@@ -50,6 +50,15 @@ public class JobTests
 		Assert.Contains (Object.FindObjectsOfType<AudioSource> (), a => a.clip.name == "Click");
 		Assert.Equal ("ingame", NavigationManager.current.key);
 		Assert.Equal ("Quest", NavigationManager.current.previous.key);
+
+		// A closer with nowhere to go only hides its screen, once.
+		Reload ();
+		var closer = NavigationManager.Get ("Quest").GetComponent<NGotoDuration> ();
+		closer.todisable = "Quest";
+		closer.togo = "";
+		Play.Do ("click Level1", "wait 3.5");
+		Assert.False (Play.Shown ("Quest"));
+		Assert.False (closer);
 	}
 
 	[Fact]
