@@ -9,15 +9,21 @@ public class YokePad : MonoBehaviour, IDragHandler, IEndDragHandler
     public float  max;
 	public Vector2 pos;
 	Vector3 tmp;
+	// The drag limit as set, before OnEnable scales it.
+	float basemax;
 	public YokePad()
 	{
 
+	}
+	void Awake()
+	{
+		basemax = max;
 	}
 	void OnEnable()
 	{
 		// Scales the drag limit from a 1280-pixel-wide reference, e.g. 100 becomes 150 at 1920
 		// pixels.
-		max *= Screen.width / 1280f;
+		max = basemax * Screen.width / 1280f;
 		StartCoroutine (init ());
 	}
 	IEnumerator init()

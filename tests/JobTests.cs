@@ -95,6 +95,12 @@ public class JobTests
 		Play.Do ("drop Yoke");
 		Assert.Equal (0, CrossInput.horizontal);
 		Assert.Equal (0.6f, CrossInput.vertical, 3);
+
+		// On a 1920-pixel screen the limit is 150, however often the yoke is shown again.
+		Screen.SetResolution (1920, 1080, true);
+		Play.Do ("click Pause", "wait 0.1", "click Pause", "wait 0.1", "click Pause", "wait 0.1", "click Pause", "wait 0.1");
+		Play.Do ("drag Yoke 1020 200");
+		Assert.Equal (-0.4f, CrossInput.horizontal, 3);
 	}
 
 	[Fact]

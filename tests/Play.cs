@@ -16,6 +16,7 @@ static class Play
 		GameManager.level = -1;
 		GameManager.make = null;
 		Random.InitState (1);
+		Screen.SetResolution (1280, 720, true);
 		Host.Start (bat);
 	}
 

@@ -399,8 +399,12 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width {
-			get { return 1280; }
+		public static int width { get; private set; } = 1280;
+
+		/// Only the width is kept; nothing is drawn.
+		public static void SetResolution (int width, int height, bool fullscreen)
+		{
+			Screen.width = width;
 		}
 	}
 
