@@ -374,8 +374,8 @@ public class Dragon : Player {
 		aud.minDistance = 100;
 		g.transform.position = pos;
 		aud.Play ();
-		// The temporary object lives exactly as long as the clip.
-		Destroy (g, c.length);
+		// The temporary object lives as long as the clip plays at its pitch.
+		Destroy (g, c.length / pitch);
 	}
 
 	public override void OnDead(){

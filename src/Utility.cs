@@ -20,6 +20,6 @@ public static class Utility
         // Blend 0 is fully 2D, 1 fully 3D.
         sour.spatialBlend = spatialblend;
         sour.Play();
-        UnityEngine.Object.Destroy(go, c.length);
+        UnityEngine.Object.Destroy(go, c.length / pitch);
     }
 }
