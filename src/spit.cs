@@ -6,6 +6,8 @@ public class spit : MonoBehaviour
 	float stime;
 	public float time=2;
 	public float speed=10;
+	// Set by the first Dest, since Destroy waits for the end of the frame.
+	bool done;
 	// Use this for initialization
 	void Start ()
 	{
@@ -32,6 +34,9 @@ public class spit : MonoBehaviour
 		Dest ();
 	}
 	public void Dest(){
+		if (done)
+			return;
+		done = true;
 		Instantiate (explosion).transform.position=transform.position;
 
 		Destroy (gameObject);
