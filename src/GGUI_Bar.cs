@@ -18,6 +18,9 @@ public class GGUI_Bar : GGUI {
 	
 	// Update is called once per frame
 	void Update () {
+        // Destroy in Start waits for the end of the frame, so this frame's Update still comes.
+        if (val == null)
+            return;
         // The bound value must be a boxed float; unboxing any other type throws.
         slider.value = (float)val.obj();
 	}
