@@ -128,7 +128,7 @@ public class PartGenerator : MonoBehaviour {
 							else {
 								var g = (GameObject)GameObject.Instantiate(GetRandomPart(i+dx,j+dy).part);
 								if(rotateparts)
-									g.transform.rotation = Quaternion.Euler(0,90*Random.Range(0,3),0);
+									g.transform.rotation = Quaternion.Euler(0,90*Random.Range(0,4),0);
 								// E.g. dx = 2, i = 1 and PartSize 10 place the tile at x = 30.
 								g.transform.position = new Vector3(dx * PartSize + (PartSize * i),0,dy * PartSize + (j  * PartSize));
 								SetPart(i,j,g);
@@ -183,7 +183,7 @@ public class PartGenerator : MonoBehaviour {
 				{
 					var g = (GameObject)GameObject.Instantiate(GetRandomPart(i+x,j+y).part);
 					if(rotateparts)
-						g.transform.rotation = Quaternion.Euler(0,90*Random.Range(0,3),0);
+						g.transform.rotation = Quaternion.Euler(0,90*Random.Range(0,4),0);
 					g.transform.position = new Vector3(x * PartSize + (PartSize * i),0,y * PartSize + (j  * PartSize));
 					SetPart(i,j,g);
 				}
