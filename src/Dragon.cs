@@ -155,7 +155,7 @@ public class Dragon : Player {
 		Collider[] cols = Physics.OverlapBox (mouth.position, Vector3.one * 3f,Quaternion.identity,zombiemask);
 		foreach (var item in cols) {
 			if (item.GetComponent<Enemy> ()) {
-				GameObject c = item.GetComponent<Enemy> ().Die("burn");
+				item.GetComponent<Enemy> ().Die("burn");
 			}
 		}
 	}
@@ -247,19 +247,17 @@ public class Dragon : Player {
 				}else if(CrossInput.GetButton("FlyDown")){
 					updown = -3;
 				}
-				Vector3 rv = rigid.velocity;
 				// Forward speed is half of speed. FlyUp and FlyDown add plus or minus 6
 				// vertically, and that value is applied at once while the horizontal part eases
 				// in.
-				rv = anim.velocity + transform.forward * ver * speed*0.5f;
+				Vector3 rv = anim.velocity + transform.forward * ver * speed*0.5f;
 				rv.y += updown*2;
 				rvel = Vector3.Lerp (rvel, rv,Time.deltaTime/2);
 				rvel.y = rv.y;
 			}
 			rigid.angularVelocity = anim.angularVelocity + transform.up * hor * 71 * Time.deltaTime;
 		} else {
-			Vector3 rv = rigid.velocity;
-			rv = anim.velocity;
+			Vector3 rv = anim.velocity;
 			// Ground movement uses root motion, and vertical speed drops by 1 each step.
 			rv.y = rigid.velocity.y-1;
 			rvel = rv;
@@ -297,8 +295,7 @@ public class Dragon : Player {
 				return;
 			} 
 		} else {
-			bool im = ver != 0;
-			anim.SetBool ("isMoving", im);
+			anim.SetBool ("isMoving", ver != 0);
 			anim.SetFloat ("Speed", smoothv);
 		}
 

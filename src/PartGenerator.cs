@@ -70,21 +70,15 @@ public class PartGenerator : MonoBehaviour {
 				int ox = (dx - odx);
 				int oy = (dy - ody);
 				
-				int ax = Mathf.Abs(ox);
-				int ay = Mathf.Abs(oy);
-				
 				
 				//maintain
 				for(int i = -1; i < 2; i++)
 				{
 					for(int j = -1; j < 2; j++)
 					{
-						GameObject tmp = GetPart(i,j);//this obj
 						// E.g. a move of one tile in +x (ox = 1) puts old slot (1,0) into (0,0).
 						// Sources off the grid give null.
-						GameObject get = GetPart(i + ox,j + oy,tmpparts); //die back
-						
-						SetPart (i,j,get);
+						SetPart (i,j,GetPart(i + ox,j + oy,tmpparts)); //die back
 					}
 				}
 
@@ -126,7 +120,7 @@ public class PartGenerator : MonoBehaviour {
 								SetPart(i,j,parts[0].part);
 							}
 							else {
-								var g = (GameObject)GameObject.Instantiate(GetRandomPart(i+dx,j+dy).part);
+								var g = Instantiate(GetRandomPart(i+dx,j+dy).part);
 								if(rotateparts)
 									g.transform.rotation = Quaternion.Euler(0,90*Random.Range(0,4),0);
 								// E.g. dx = 2, i = 1 and PartSize 10 place the tile at x = 30.
@@ -181,7 +175,7 @@ public class PartGenerator : MonoBehaviour {
 				}
 				else
 				{
-					var g = (GameObject)GameObject.Instantiate(GetRandomPart(i+x,j+y).part);
+					var g = Instantiate(GetRandomPart(i+x,j+y).part);
 					if(rotateparts)
 						g.transform.rotation = Quaternion.Euler(0,90*Random.Range(0,4),0);
 					g.transform.position = new Vector3(x * PartSize + (PartSize * i),0,y * PartSize + (j  * PartSize));

@@ -132,7 +132,7 @@ public class Sinek : Enemy
 
 	public override void AttackMe (Player player)
 	{
-		enemy = player as Player;
+		enemy = player;
 		
 	}
 }

@@ -47,10 +47,8 @@ public class TouchPad2 : MonoBehaviour,IDragHandler,IEndDragHandler {
 		transform.position = pos + diff;
 		}
 		// Each axis is clamped separately, so both stay within -1 to 1.
-		float xx2 = xx / max;
-		float yy2 = yy / max;
-		CrossInput.SetAxis ("Horizontal", xx2);
-		CrossInput.SetAxis ("Vertical", yy2);
+		CrossInput.SetAxis ("Horizontal", xx / max);
+		CrossInput.SetAxis ("Vertical", yy / max);
 	}
 
 	public void OnEndDrag(PointerEventData eventData)

@@ -122,10 +122,8 @@ public class bat : Player
 			bud = -3;
 		
 		
-		var vel = rigid.velocity;
-		
 		// Forward speed is ud*15; FlyUp or FlyDown adds ±6 vertically.
-		vel = anim.velocity + transform.forward * ud*30*.5f;
+		var vel = anim.velocity + transform.forward * ud*30*.5f;
 		vel.y += bud * 2;
 		
 		
