@@ -9,7 +9,7 @@ public class Dragon : Player {
 
 	public enum AttackSkill{bite,fire}
 
-	static int landing = Animator.StringToHash("Ground");
+	static int groundtag = Animator.StringToHash("Ground");
 
 	public Transform mouth;
 
@@ -221,7 +221,7 @@ public class Dragon : Player {
 
 		// The dragon takes off by itself when it is over 10 units up and the animator state is
 		// tagged Ground.
-		if (!flying && height > 10 && curranimhash == landing) {
+		if (!flying && height > 10 && curranimhash == groundtag) {
 			fly ();
 		}
 

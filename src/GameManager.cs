@@ -38,10 +38,10 @@ public class GameManager : MonoBehaviour {
         CrossInput.button.Clear();
     }
 
-    public delegate void yy();
+    public delegate void QueuedAction();
 
 
-    public static yy make;
+    public static QueuedAction make;
 
     void Start ()
     {

@@ -116,9 +116,9 @@ public class LevelManager : MonoBehaviour {
         }
     }
 
-    static GameManager.yy dl;
+    static GameManager.QueuedAction dl;
 
-    static GameManager.yy dm;
+    static GameManager.QueuedAction dm;
 
     public void LoadNextLevel()
     {

@@ -3,7 +3,7 @@ public class NGotoDuration : MonoBehaviour {
 	public string todisable;
 	public string togo;
 	public float seconds;
-	float currtime;
+	float enabletime;
 
 
 
@@ -11,10 +11,10 @@ public class NGotoDuration : MonoBehaviour {
 	/// Time is unscaled, so the countdown still runs while the game is paused.
 	/// </summary>
 	void OnEnable () {
-		currtime = Time.unscaledTime;
+		enabletime = Time.unscaledTime;
 	}
 	void Update () {
-		if(Time.unscaledTime - currtime > seconds)
+		if(Time.unscaledTime - enabletime > seconds)
 		{
 			GO();
 			// Removes only this component, so GO fires once per enable.
@@ -49,27 +49,27 @@ public class NGotoDuration : MonoBehaviour {
 				Debug.Log("found " + g.name);
 			}
 
-			NavigationObject get;
+			NavigationObject hide;
 			// An empty todisable hides this object's own screen. "current" hides whichever screen
 			// is active.
 			if(todisable == string.Empty)
 			{
-				get = gameObject.GetComponent<NavigationObject>();
+				hide = gameObject.GetComponent<NavigationObject>();
 			}
 			else if(todisable == "current")
 			{
-				get = NavigationManager.current;
+				hide = NavigationManager.current;
 			}
-			else get = NavigationManager.Get(todisable);
+			else hide = NavigationManager.Get(todisable);
 
 			NavigationManager.current = g;
-			if(get)
+			if(hide)
 			{
-				get.gameObject.SetActive(false);
+				hide.gameObject.SetActive(false);
 			}
 
 			if(g)
-				g.previous = get;
+				g.previous = hide;
 		}
 	}
 }

@@ -40,12 +40,12 @@ public class NavigationManager : MonoBehaviour {
 		vals.Clear();
 		Object[] gosall = Resources.FindObjectsOfTypeAll(typeof(NavigationObject));
 		foreach (Object go in gosall) {
-			NavigationObject gg =  go as NavigationObject;
+			NavigationObject nav =  go as NavigationObject;
 			// Only objects with no hide flags are registered. A later object with the same key
 			// replaces an earlier one.
-			if(gg.hideFlags == 0)
+			if(nav.hideFlags == 0)
 			{
-				Set(gg.key,gg);
+				Set(nav.key,nav);
 			}
 		}
 

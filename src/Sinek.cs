@@ -19,9 +19,9 @@ public class Sinek : Enemy
 	{
 		anim = GetComponent<Animator> ();
 		startpos = transform.position;
-		// rnd picks a new wander target, waits 2 to 14 whole seconds (integer Random.Range), then
+		// wander picks a new target, waits 2 to 14 whole seconds (integer Random.Range), then
 		// restarts itself.
-		StartCoroutine (rnd ());
+		StartCoroutine (wander ());
 		rigid = GetComponent<Rigidbody> ();
 	}
 
@@ -91,11 +91,11 @@ public class Sinek : Enemy
 
 	}
 
-	IEnumerator rnd ()
+	IEnumerator wander ()
 	{
 		MoveRandom ();
 		yield return new WaitForSeconds (Random.Range (2, 15));
-		StartCoroutine (rnd ());
+		StartCoroutine (wander ());
 		
 	}
 

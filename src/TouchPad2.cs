@@ -31,8 +31,8 @@ public class TouchPad2 : MonoBehaviour,IDragHandler,IEndDragHandler {
 	{
 		Vector2 cur = eventData.position;
 		Vector2 diff = eventData.position - pos;
-		float xx = Mathf.Clamp (diff.x, -max, max);
-		float yy = Mathf.Clamp (diff.y, -max, max);
+		float x = Mathf.Clamp (diff.x, -max, max);
+		float y = Mathf.Clamp (diff.y, -max, max);
 
 		// Past max, the knob stays on the circle. For example, with max 100, a drag of (200,0)
 		// puts it at pos+(100,0).
@@ -47,8 +47,8 @@ public class TouchPad2 : MonoBehaviour,IDragHandler,IEndDragHandler {
 		transform.position = pos + diff;
 		}
 		// Each axis is clamped separately, so both stay within -1 to 1.
-		CrossInput.SetAxis ("Horizontal", xx / max);
-		CrossInput.SetAxis ("Vertical", yy / max);
+		CrossInput.SetAxis ("Horizontal", x / max);
+		CrossInput.SetAxis ("Vertical", y / max);
 	}
 
 	public void OnEndDrag(PointerEventData eventData)

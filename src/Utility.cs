@@ -11,15 +11,15 @@ public static class Utility
             return;
         }
         GameObject go = new GameObject("One Shoot");
-        AudioSource sour = go.AddComponent<AudioSource>();
-        sour.clip = c;
-        sour.pitch = pitch;
-        sour.minDistance = 1f;
-        sour.maxDistance = 200f;
+        AudioSource source = go.AddComponent<AudioSource>();
+        source.clip = c;
+        source.pitch = pitch;
+        source.minDistance = 1f;
+        source.maxDistance = 200f;
         go.transform.position = pos;
         // Blend 0 is fully 2D, 1 fully 3D.
-        sour.spatialBlend = spatialblend;
-        sour.Play();
+        source.spatialBlend = spatialblend;
+        source.Play();
         UnityEngine.Object.Destroy(go, c.length / pitch);
     }
 }

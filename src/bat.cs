@@ -84,8 +84,8 @@ public class bat : Player
 				// moved to the mouth.
 				var ene = cols [0].transform.GetComponentInParent<Enemy> ();
 				GameObject obj = ene.Die();
-				var col = obj.GetComponentInChildren<Rigidbody> ();
-				col.transform.position = mouth.position;
+				var body = obj.GetComponentInChildren<Rigidbody> ();
+				body.transform.position = mouth.position;
 				Debug.Log (cols.Length + " tane collider");
 
 			}

@@ -41,7 +41,7 @@ namespace UnityStandardAssets.Utility
         /// <summary>
         /// Lowest height the follow rig may sit at; stays -10 when the scene has no WaterLevel.
         /// </summary>
-        private float val=-10;
+        private float minheight=-10;
 
 		private Vector3 curr=Vector3.zero;
 		private Vector3 currp=Vector3.zero,velocity=Vector3.zero;
@@ -129,7 +129,7 @@ namespace UnityStandardAssets.Utility
 			defrot=cam.localRotation;
 
             if (FindObjectOfType<WaterLevel>())
-                val = FindObjectOfType<WaterLevel>().level;
+                minheight = FindObjectOfType<WaterLevel>().level;
 
 			GameManager.PlayerChanged+=PlayerChanged; 
 
@@ -277,7 +277,7 @@ namespace UnityStandardAssets.Utility
             transform.rotation = Quaternion.Lerp(transform.rotation, rollRotation, m_TurnSpeed*m_CurrentTurnAmount*delta);
             curr=transform.position; 
             // Only in follow mode, the rig is kept at or above the water level.
-            if(curr.y<val)curr.y=val;
+            if(curr.y<minheight)curr.y=minheight;
             transform.position=curr;
                 break;
             }
