@@ -6,9 +6,9 @@ public class MobSpawner : LevelTask
 	public override void Start()
 	{
 		base.Start();
-		this.Spawn ();
+		Spawn ();
 		// Finishes at once when no kills are needed and every drop count is already zero.
-		if(killcount < 1 && this.CheckDropFinished())
+		if(killcount < 1 && CheckDropFinished())
 		{
 			TaskFinished ();
 		}
@@ -28,7 +28,7 @@ public class MobSpawner : LevelTask
 		}
 		for (int i = 0; i < count; i++)
 		{
-			var go = UnityEngine.Object.Instantiate<GameObject>(this.prefab);
+			var go = Instantiate(prefab);
 			// The offset's length lies between 0.5 and 1.5 times range, e.g. 12.5 to 37.5 for 25.
 			go.transform.position = transform.position + UnityEngine.Random.onUnitSphere * range - UnityEngine.Random.insideUnitSphere * range * .5f;
 			if(!noraycast)
@@ -55,7 +55,7 @@ public class MobSpawner : LevelTask
 	}
         public void Spawnone()
         {
-                var go = UnityEngine.Object.Instantiate<GameObject>(this.prefab);
+                var go = Instantiate(prefab);
                 go.transform.position = transform.position + UnityEngine.Random.onUnitSphere * range - UnityEngine.Random.insideUnitSphere * range * .5f;
 		if(!noraycast)
 		{
@@ -93,13 +93,13 @@ public class MobSpawner : LevelTask
 
 		
 		killcount--;
-		for (int i = 0; i < this.items.Length; i++)
+		for (int i = 0; i < items.Length; i++)
 		{
-			DropItem dropItem = this.items[i];
+			DropItem dropItem = items[i];
 			// Only the first item passing its roll drops, so earlier entries win.
 			if (UnityEngine.Random.value <= dropItem.frequency)
 			{
-				var go = UnityEngine.Object.Instantiate<GameObject>(dropItem.obj);
+				var go = Instantiate(dropItem.obj);
 				go.transform.position = g.transform.position;
 				SpawnerHelper helper = go.AddComponent<SpawnerHelper>();
 				helper.spawner = this;
@@ -144,7 +144,7 @@ public class MobSpawner : LevelTask
 				format = "Kill {0}x"
 			};
 		}
-		foreach (var item in this.items)
+		foreach (var item in items)
 		{
 			yield return new LevelManager.TQuest
 			{
@@ -153,7 +153,6 @@ public class MobSpawner : LevelTask
 				format = "Pick {0}x"
 			};
 		}
-		yield break;
 	}
 
 	public int range = 25;
@@ -165,7 +164,7 @@ public class MobSpawner : LevelTask
 	public GameObject prefab;
 	public bool noraycast;
 
-	public MobSpawner.DropItem[] items;
+	public DropItem[] items;
 	[Serializable]
 	public struct DropItem
 	{

@@ -24,7 +24,7 @@ public class NGotoDuration : MonoBehaviour {
 
 	public void GO()
 	{
-		AssetManager.playSound("Click",new Vector3(0,0,0));
+		AssetManager.playSound("Click",Vector3.zero);
 		// When both names are empty, this goes back: it hides the current screen and shows its
 		// previous one. The links are swapped, so going back again returns here.
 		if(todisable == string.Empty && togo == string.Empty)

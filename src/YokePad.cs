@@ -11,10 +11,6 @@ public class YokePad : MonoBehaviour, IDragHandler, IEndDragHandler
 	Vector3 tmp;
 	// The drag limit as set, before OnEnable scales it.
 	float basemax;
-	public YokePad()
-	{
-
-	}
 	void Awake()
 	{
 		basemax = max;
